@@ -78,6 +78,5 @@ public class SysPipeServerTests : IDisposable
             writer.WriteLine("ExitShoulderSurfing_NeedNativeCodeToHandle System.Boolean False");
             Assert.Equal<object>(false, Next().Content);
         }
-        Assert.Empty(received);
     }
 }

@@ -5,7 +5,7 @@ namespace MIRIVO.Cross.Logging
 {
     public static class SysLoggingHelper
     {
-        public static readonly string LogFile = Path.Combine(Path.GetTempPath(), "RensaBex.log");
+        private static readonly string LogFile = Path.Combine(Path.GetTempPath(), "RensaBex.log");
 
         private static readonly object fileLock = new object();
 

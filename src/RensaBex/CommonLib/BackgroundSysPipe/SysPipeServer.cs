@@ -19,7 +19,7 @@ namespace MIRIVO.Bg.CommonLib.BackgroundSysPipe
 
         public static void Start(string pipeName)
         {
-            new Thread(() => Serve(pipeName)) { IsBackground = true, Name = "SysPipeServer" }.Start();
+            new Thread(() => Serve(pipeName)) { IsBackground = true }.Start();
         }
 
         public static void SendToClient(Command command, object content)
