@@ -74,7 +74,6 @@ namespace MIRIVO.Sys.SmartCamera
                     {
                         ShowShoulderReminderActionSelector[effect]?.Invoke();
                     }
-                    Dispatcher.Run();
                 });
                 SysLoggingHelper.Log("MIRIVO.Sys.SmartCamera.ShowShoulderSurfingReminder()");
             }
