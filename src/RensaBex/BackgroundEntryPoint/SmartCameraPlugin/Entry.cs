@@ -4,7 +4,6 @@ using MIRIVO.Sys.Basic;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows;
-using System.Windows.Threading;
 using Forms = System.Windows.Forms;
 
 namespace MIRIVO.Sys.SmartCamera
