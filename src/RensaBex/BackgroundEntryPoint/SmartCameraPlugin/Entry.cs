@@ -128,7 +128,7 @@ namespace MIRIVO.Sys.SmartCamera
 
         private void TheGeneralActionBeforeShowShoulderSurfingReminder()
         {
-            string screenDeviceName = Forms.Screen.AllScreens[0].DeviceName.ToString();
+            string screenDeviceName = Forms.Screen.AllScreens[0].DeviceName;
             ShoulderSurfingReminderWindow.SingleInstance.Closed += (object sender2, System.EventArgs e2) =>
             {
                 ShoulderSurfingReminderWindow.SingleInstance.Dispatcher.InvokeShutdown();
